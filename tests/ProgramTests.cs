@@ -77,6 +77,8 @@ namespace tests
         {
             Assert.Equal(1, Run("TaskAccountTask.exe", "Unknown", "secret"));
             Assert.Contains("Task settings file not found for : Unknown", ReadLog("logs", "outputLog.jsd"));
+            Assert.Contains("Task settings file not found for : Unknown", ReadLog("tasklogs", "Unknown"));
+            Assert.DoesNotContain("Failed to log", ReadLog("logs", "debugLog.jsd"));
         }
 
         [Fact]

@@ -38,6 +38,8 @@ namespace TaskAccountTask
             taskTitle = args[0];
             password = args[1];
 
+            taskLogFile = new FileInfo(lib.Paths.TASKLOGS_FOLDER + Path.DirectorySeparatorChar + taskTitle);
+
             //Get task settings file path
             String settingsFile = lib.ReadData.getTaskFilepath(taskTitle);
             if (settingsFile.Length == 0)
@@ -62,8 +64,6 @@ namespace TaskAccountTask
 
             taskType = "Task Account";
             message = lib.Paths.line + current + " - " + taskType + " - " + taskTitle;
-
-            taskLogFile = new FileInfo(lib.Paths.TASKLOGS_FOLDER + Path.DirectorySeparatorChar + taskTitle);
 
             //If load task data fails, exit with status 1
             if (!loadTaskData(par))
