@@ -29,6 +29,13 @@ namespace tests
             Assert.Single(nvc);
             Assert.Equal("b=c  ", nvc["a"]);
 
+            NameValueCollection defaults = new NameValueCollection();
+            defaults.Add("a", "default a");
+            defaults.Add("d", "default d");
+            nvc = lib.UtilityMethods.loadProperties(file, defaults);
+            Assert.Equal("b=c  ", nvc["a"]);
+            Assert.Equal("default d", nvc["d"]);
+
             String missing = Path.Combine(start, "missing.jsd");
             Assert.Empty(lib.UtilityMethods.loadProperties(missing));
             Assert.True(File.Exists(missing));

@@ -44,8 +44,7 @@ namespace lib
             try
             {
                 NameValueCollection nvc;
-                // The collection seeded from defaults is replaced further down, so the defaults
-                // never reach the result.
+                // Seeded from defaults; a key read from the file replaces its default further down.
                 if (defaults == null)
                 {
                     nvc = new NameValueCollection();
@@ -63,7 +62,7 @@ namespace lib
                     File.Create(fi.FullName).Close();
                 }
 
-                nvc = new NameValueCollection();
+                NameValueCollection read = new NameValueCollection();
 
                 FileStream fis = new FileStream(fi.FullName, FileMode.Open, FileAccess.Read);
                 StreamReader rw = new StreamReader(fis);
@@ -81,11 +80,15 @@ namespace lib
                         // An empty character array trims whitespace from the start, the same as
                         // TrimStart() with no arguments. Trailing spaces are kept.
                         value = value.TrimStart(new char[] { });
-                        nvc.Add(key, value);
+                        read.Add(key, value);
                     }
                 }
                 rw.Close();
                 fis.Close();
+                foreach (String name in read)
+                {
+                    nvc.Set(name, read[name]);
+                }
                 return nvc;
             }
             catch (Exception e)
