@@ -51,6 +51,11 @@ namespace tests
             Assert.Equal("Backup", new FileInfo(found).Name);
             Assert.Equal("", lib.ReadData.getTaskFilepath("Back"));
 
+            String moved = Path.Combine(Directory.CreateDirectory(Path.Combine(start, "data", "tasks", "other")).FullName, "Backup");
+            File.Move(found, moved);
+            found = lib.ReadData.getTaskFilepath("Backup");
+            Assert.Equal(moved, found);
+
             String[] par = lib.ReadData.getTaskParameters(found);
             Assert.Equal(51, par.Length);
             Assert.Equal("copy", par[1]);

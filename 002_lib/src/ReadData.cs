@@ -68,9 +68,8 @@ namespace lib
                                                              "Task.PARAMETERS50", };
 
         /// <summary>
-        /// Shared and never cleared, so every DirSearch call appends to it. Entries from earlier
-        /// searches stay and repeat; since matches are found first-to-last, an earlier stale path
-        /// can win.
+        /// Shared; every DirSearch call appends to it, and getTaskFilepath clears it before each
+        /// scan so that no stale path from an earlier scan can win.
         /// </summary>
         public static ArrayList taskFilepaths = new ArrayList();
 
@@ -122,6 +121,7 @@ namespace lib
             {
                 DirectoryInfo dir = new DirectoryInfo(Paths.TASKS_FOLDER);
                 // Scans the whole tasks tree on every call.
+                taskFilepaths.Clear();
                 DirSearch(dir.FullName);
                 String s;
                 for (int i = 0; i < taskFilepaths.Count; i++)
