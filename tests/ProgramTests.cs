@@ -27,7 +27,7 @@ namespace tests
         {
             String file = Path.Combine(start, "data", "tasks", relativePath);
             Directory.CreateDirectory(Path.GetDirectoryName(file));
-            File.WriteAllText(file, "Task.PARAMETERS1=job\nTask.PARAMETERS2=dom\nTask.PARAMETERS3=user\nTask.PARAMETERS5="
+            File.WriteAllText(file, "Task.PARAMETERS1=the job\nTask.PARAMETERS2=dom\nTask.PARAMETERS3=user\nTask.PARAMETERS5="
                 + maxRunTime + "\nTask.PARAMETERS6=" + runner + "\nTask.PARAMETERS7=" + runnerArgs + "\n");
         }
 
@@ -40,16 +40,16 @@ namespace tests
         [Fact]
         public void RunsTaskInStartFolderAndPassesItsExitCodeBack()
         {
-            File.WriteAllText(Path.Combine(start, "record.sh"), "echo \"$@\" > args.txt\npwd > folder.txt\nexit 3\n");
+            File.WriteAllText(Path.Combine(start, "record.sh"), "printf '%s\\n' \"$@\" > args.txt\npwd > folder.txt\nexit 3\n");
             WriteTask(Path.Combine("group", "Nightly"), "abc", "/bin/sh", "record.sh first");
 
             Assert.Equal(3, Run("TaskAccountTask.exe", "Nightly", "secret"));
 
-            Assert.Equal("first job", File.ReadAllText(Path.Combine(start, "args.txt")).Trim());
+            Assert.Equal(new String[] { "first", "the job" }, File.ReadAllLines(Path.Combine(start, "args.txt")));
             Assert.Equal(start, File.ReadAllText(Path.Combine(start, "folder.txt")).Trim());
             foreach (String log in new String[] { ReadLog("tasklogs", "Nightly"), ReadLog("logs", "outputLog.jsd") })
             {
-                Assert.Contains("Arguments: record.sh first job", log);
+                Assert.Contains("Arguments: record.sh first \"the job\"", log);
                 Assert.Contains("Invalid max runtime set, using max runtime = 60 minutes", log);
             }
         }

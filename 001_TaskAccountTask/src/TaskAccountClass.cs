@@ -134,8 +134,9 @@ namespace TaskAccountTask
 
                 //Set the task runner to start the task
                 pr.StartInfo.FileName = javaExec;
-                // Runner arguments come first and the task name last.
-                pr.StartInfo.Arguments = taskRunnerArgs + " " + taskToRun;
+                // Runner arguments come first and the task name last, quoted so that a name with
+                // spaces stays one argument.
+                pr.StartInfo.Arguments = taskRunnerArgs + " \"" + taskToRun + "\"";
                 pr.StartInfo.Domain = domain;
                 pr.StartInfo.UserName = username;
                 // StartInfo.Password only accepts a SecureString, so the plain password is copied
