@@ -73,10 +73,9 @@ namespace lib
                     catch (Exception)
                     {
                         Thread.Sleep(100);
-                        // On the final failure the loss is recorded in the debug log. If the debug
-                        // log is the locked file itself, these calls retry the same way against
-                        // it.
-                        if (attempts == maxAttempts)
+                        // On the final failure the loss is recorded in the debug log, unless the
+                        // debug log is the locked file itself.
+                        if (attempts == maxAttempts && !log.FullName.Equals(debugLogFileInfo.FullName))
                         {
                             Log.log(debugLogFileInfo, "Failed to log.. attempts == " + Convert.ToString(maxAttempts));
                             Log.log(debugLogFileInfo, "Failed to log string: " + s);
