@@ -105,8 +105,6 @@ namespace lib
                 // null for an exception that was never thrown, which yields an empty line.
                 String s = GetDateString() + nl + e.Message + nl + e.StackTrace + nl;
 
-                FileInfo debugLog = new FileInfo(debugLogFileInfo.FullName);
-
                 bool logged = false;
                 int attempts = 0;
                 int maxAttempts = 20;
@@ -115,7 +113,7 @@ namespace lib
                     attempts++;
                     try
                     {
-                        FileStream outputFile = new FileStream(debugLog.FullName, FileMode.Append);
+                        FileStream outputFile = new FileStream(debugLogFileInfo.FullName, FileMode.Append);
                         StreamWriter writer = new StreamWriter(outputFile);
                         writer.Write(s);
                         writer.Close();

@@ -167,8 +167,7 @@ namespace lib
                 // A failure, such as access denied, stops this folder only. Entries already added
                 // stay, and the error also goes to the output log.
                 Log.debug(ee);
-                String m = ee.Message;
-                Log.log(Log.outputLogFileInfo, m);
+                Log.log(Log.outputLogFileInfo, ee.Message);
             }
         }
     }
